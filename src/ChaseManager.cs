@@ -85,7 +85,7 @@ public class ChaseManager : MonoBehaviour {
     public void UpdateCrownTargets(GameObject CrownTarget) {
         foreach (Transform item in mOpponentTargets) {
             if(!item.GetComponent<RCC_AICarController>()) {
-                return;
+                continue;
             }
             if (!item.GetComponent<CrownHandler>().CrownEnabled) {
                 // AI cars without the crown chase its new holder. The holder drives to

@@ -101,7 +101,7 @@ public class ChaseManager : MonoBehaviour {
     /// <summary>
     /// In crown mode a wrecked car leaves only the target list. mAllVehicles keeps it.
     /// </summary>
-    public void DetroyedCrownTargets(GameObject DestroyedObj) {
+    public void DestroyedCrownTargets(GameObject DestroyedObj) {
 
         if (mOpponentTargets.Contains(DestroyedObj.transform)) {
             mOpponentTargets.Remove(DestroyedObj.transform);

@@ -122,7 +122,7 @@ public class DamageController : MonoBehaviour
         // The tag changes before targets update, so CrownHandler sees this car as "Demolished".
         this.gameObject.tag = "Demolished";
         if (ChaseManager.mInstance.CrownMode) {
-            ChaseManager.mInstance.DetroyedCrownTargets(this.gameObject);
+            ChaseManager.mInstance.DestroyedCrownTargets(this.gameObject);
         } else {
             ChaseManager.mInstance.UpdateOpponentTargets(this.gameObject);
         }

@@ -98,7 +98,7 @@ public class GameManager : MonoBehaviour
     }
     public void SetFailed()
     {
-        if ((this.IsInvoking()))
+        if (this.IsInvoking())
         {
             return;
         }

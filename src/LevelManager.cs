@@ -193,8 +193,7 @@ public class LevelManager : MonoBehaviour
     public void CheckLevelProgress(int killCount)
     {
 
-        int mCurrentLevel = CurrentLevel;
-        switch (mCurrentLevel)
+        switch (CurrentLevel)
         {
             case 1:
                 if (killCount >= 2)

@@ -13,8 +13,7 @@ public class LookAt : MonoBehaviour
         }
         else
         {
-            Vector3 targetPos = target.transform.position;
-            this.transform.LookAt(targetPos);
+            this.transform.LookAt(target.transform.position);
         }
     }
 }

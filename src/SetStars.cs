@@ -12,11 +12,11 @@ public class SetStars : MonoBehaviour {
 		}
 	}
 	/// <summary>
-	/// Turns on the first index stars and never hides any. Index must not exceed mStars.Length.
+	/// Turns on the first count stars and never hides any. Count must not exceed mStars.Length.
 	/// </summary>
-	public void SetStarCount(int index)
+	public void SetStarCount(int count)
 	{
-		for (int i = 0; i < index; i++) 
+		for (int i = 0; i < count; i++) 
 		{
 			mStars[i].SetActive(true);
 		}
